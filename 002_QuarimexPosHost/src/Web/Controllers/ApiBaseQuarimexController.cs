@@ -1,0 +1,19 @@
+using jalneLio.Common.Logging;
+using Microsoft.AspNetCore.Mvc;
+
+namespace Quarimex.Pos.Host.Web.Controllers
+{
+    public abstract class ApiBaseQuarimexController<T> : ControllerBase
+    {
+        protected readonly ILog Log;
+        // ReSharper disable once InconsistentNaming
+
+        public T Service { get; protected set; }
+
+        protected ApiBaseQuarimexController(T service)
+        {
+            Log = BraratroBizLogManager.GetLogger(GetType());
+            Service = service;
+        }
+    }
+}

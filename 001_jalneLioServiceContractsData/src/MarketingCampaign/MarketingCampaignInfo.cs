@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.Serialization;
-using jalneLio.Service.Contracts.Data.LoyaltyProgram;
 
 namespace jalneLio.Service.Contracts.Data.MarketingCampaign
 {

@@ -3,7 +3,6 @@ namespace jalneLio.Service.Contracts.Data.UserGroup
 	using System;
 	using Data.Accounts;
 	using System.Runtime.Serialization;
-	using Utils;
 
 	[DataContract(Name = "userGroupOrganizationPermissions")]
 	[KnownType(typeof(UserGroupOrganizationPermissions))]

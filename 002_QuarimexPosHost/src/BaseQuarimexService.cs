@@ -3,7 +3,6 @@ using System.ServiceProcess;
 using System.Threading;
 using Autofac;
 using Quarimex.Pos.Domain;
-using braratroBiz.Service.Contracts.Front;
 using jalneLio.Base.Configuration.Quartz;
 using jalneLio.Common;
 using jalneLio.Common.Domain.DAL;

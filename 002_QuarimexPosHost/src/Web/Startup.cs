@@ -5,7 +5,6 @@ using Autofac;
 using Autofac.Builder;
 using Autofac.Extensions.DependencyInjection;
 using Quarimex.Pos.Host.Web.Auth;
-using midaRex.Pos.Converters;
 using Quarimex.Pos.Host.Web.Extensions;
 using midaRex.Pos.Common.DI;
 using jalneLio.Common;

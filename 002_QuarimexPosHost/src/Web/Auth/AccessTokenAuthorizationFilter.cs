@@ -7,7 +7,6 @@ using Microsoft.AspNetCore.Mvc.Filters;
 using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
-using braratroBiz.Common.Utils.Extensions;
 
 namespace Quarimex.Pos.Host.Web.Auth
 {

@@ -5,6 +5,8 @@ using Newtonsoft.Json;
 using System;
 using System.Net;
 using jalneLio.Service.Contracts.Api.Data;
+using jalneLio.Common.Exceptions;
+using Quarimex.Pos.Contracts.Exceptions;
 
 namespace Quarimex.Pos.Host.Web.Extensions
 {
@@ -21,7 +23,16 @@ namespace Quarimex.Pos.Host.Web.Extensions
                     if (exceptionHandler?.Error != null)
                     {
                         context.Response.ContentType = "application/json; charset=utf-8";
-                        var error = new ErrorInfo { HttpStatusCode = HttpStatusCode.InternalServerError, Message = exceptionHandler.Error.Message };
+                        // A front fault answers with its own body and status, as it does over WCF.
+                        if (exceptionHandler.Error is WebFaultException<QuarimexServiceFault> fault)
+                        {
+                            context.Response.StatusCode = (int)fault.StatusCode;
+                            await context.Response.WriteAsync(JsonConvert.SerializeObject(fault.Detail));
+                            return;
+                        }
+                        var status = (exceptionHandler.Error as ApiException)?.StatusCode ?? HttpStatusCode.InternalServerError;
+                        context.Response.StatusCode = (int)status;
+                        var error = new ErrorInfo { HttpStatusCode = status, Message = exceptionHandler.Error.Message };
                         await context.Response.WriteAsync(JsonConvert.SerializeObject(error));
                     }
                 });

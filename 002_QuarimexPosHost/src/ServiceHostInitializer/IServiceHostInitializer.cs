@@ -1,0 +1,9 @@
+using System.ServiceModel;
+
+namespace Quarimex.Pos.Host.ServiceHostInitializer
+{
+    public interface IServiceHostInitializer
+    {
+        ServiceHost Initialize();
+    }
+}

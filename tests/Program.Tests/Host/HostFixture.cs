@@ -56,12 +56,19 @@ namespace Program.Tests.Host
                 }
             }
             config.Save(configPath);
+            var from = Output.Length;
             host = Start(dir, "QuarimexPosHost.exe", "");
+            WaitForOutput("host ready", from);
+        }
+
+        /// <summary>Waits until the processes print the text after the given output position.</summary>
+        public void WaitForOutput(string text, int from = 0)
+        {
             var deadline = DateTime.UtcNow.AddSeconds(120);
-            while (!Output.Contains("host ready"))
+            while (Output.IndexOf(text, from, StringComparison.Ordinal) < 0)
             {
                 if (host.HasExited || DateTime.UtcNow > deadline)
-                    throw new InvalidOperationException("Host did not start:\n" + Output);
+                    throw new InvalidOperationException($"No '{text}' from the host:\n" + Output);
                 Thread.Sleep(200);
             }
         }

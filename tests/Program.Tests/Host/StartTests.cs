@@ -23,7 +23,7 @@ namespace Program.Tests.Host
             Assert.Contains("Job LogVersionJob scheduled", host.Output);
             Assert.Contains("Job LogCompressorJob scheduled", host.Output);
             // LogVersionJob fires at once; the database from the mappings answers ping.
-            Assert.Contains("Version 1.0.0.0, time zone", host.Output);
+            host.WaitForOutput("Version 1.0.0.0, time zone");
             Assert.Equal("1.0.0.0", (string)host.Get("api/v1/posConfiguration/ping")["version"]);
         }
 

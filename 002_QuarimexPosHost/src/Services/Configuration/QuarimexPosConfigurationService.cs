@@ -63,13 +63,13 @@ namespace midaRex.Pos.Common.Services
 
         public PingResult Ping()
         {
-            return sessionManager.CallTransacted(session => new PingResult
+            return new PingResult
             {
-                Version = typeof(QuarimexPosConfigurationService).Assembly.GetName().Version.ToString(),
+                Version = state.Version,
                 ServerTime = SystemTime.UtcNow,
-                SettingsExist = session.TryGetSingleton<PosSettings>() != null,
-                Synchronized = OrganizationSettingsManager.TryGetSettings(session)?.LastSyncOn != null
-            });
+                SettingsExist = state.SettingsExist,
+                Synchronized = state.Synchronized
+            };
         }
 
         public void ForceSynchronize()
@@ -80,6 +80,7 @@ namespace midaRex.Pos.Common.Services
         public void ForceGetCommands()
         {
             commandsService.Value.ProcessServerCommands();
+            commandsService.Value.SendUpdateResponseIfNeeded();
         }
 
         public CheckLoginPasswordResult CheckLoginPassword(PosSettings settings, string login, string password)

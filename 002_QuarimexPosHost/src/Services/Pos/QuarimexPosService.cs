@@ -211,10 +211,13 @@ namespace Quarimex.Pos.Host
         {
             var combo = LoadCombo(session, r.ComboId);
             var taken = CompleteCombo(combo, r.Items);
-            var product = taken.FirstOrDefault(i => i.ProductCode == r.ProductCode)
-                ?? throw new BusinessProcessException($"Product {r.ProductCode} is not part of combo {combo.Id}", null);
+            var index = taken.FindIndex(i => i.ProductCode == r.ProductCode);
+            if (index < 0)
+                throw new BusinessProcessException($"Product {r.ProductCode} is not part of combo {combo.Id}", null);
             var regularPrice = taken.Sum(i => i.Price);
-            return regularPrice == 0 ? 0 : Math.Round(combo.Price * product.Price / regularPrice, 2);
+            Func<OrderItem, decimal> share = i => regularPrice == 0 ? 0 : Math.Round(combo.Price * i.Price / regularPrice, 2);
+            // The last product takes the rounding remainder, so that the shares sum to the combo price.
+            return index < taken.Count - 1 ? share(taken[index]) : combo.Price - taken.Take(index).Sum(share);
         }, Resources.GetComboProductPriceOperationFailed);
 
         // Stored in the call's own session: a second transaction beside it would wait on the database lock.

@@ -19,7 +19,7 @@ namespace Program.Tests.Host
     /// Starts the main-server stand-in with the sample data and the host the way Program.Main runs it
     /// (its own output folder, a test copy of its config, a temp Sqlite file, IsTestEnvironment=true).
     /// </summary>
-    public sealed class HostFixture : IDisposable
+    public class HostFixture : IDisposable
     {
         public const int MainServerPort = 7105;
         public static readonly string Root = FindRoot();
@@ -28,13 +28,23 @@ namespace Program.Tests.Host
         private Process host, mainServer;
         public readonly HttpClient Http = new HttpClient { BaseAddress = new Uri("http://127.0.0.1:7001/"), Timeout = TimeSpan.FromSeconds(60) };
 
-        public HostFixture()
+        public HostFixture() : this(false) { }
+
+        protected HostFixture(bool useWcf)
         {
             Directory.CreateDirectory(WorkDir);
             var data = Path.Combine(WorkDir, "sample-data.json");
             File.Copy(Path.Combine(Root, "stubs", "MainServer", "sample-data.json"), data);
             mainServer = Start(Path.Combine(Root, "stubs", "MainServer", "bin", "Debug", "net48"), "MainServer.exe", $"{MainServerPort} \"{data}\"");
-            StartHost(false);
+            try
+            {
+                StartHost(useWcf);
+            }
+            catch
+            {
+                Dispose();  // xunit does not dispose a fixture whose constructor failed
+                throw;
+            }
         }
 
         public string Output { get { lock (output) return output.ToString(); } }
@@ -159,6 +169,7 @@ namespace Program.Tests.Host
         {
             StopHost();
             if (!mainServer.HasExited) mainServer.Kill();
+            mainServer.WaitForExit();
             try { Directory.Delete(WorkDir, true); } catch (IOException) { }
         }
     }

@@ -22,6 +22,7 @@ namespace jalneLio.Common.WcfCommon
             foreach (var initializer in initializers)
             {
                 var host = initializer.Initialize();
+                host.Description.Behaviors.Add(new WebFaultErrorHandler());
                 host.Open();
                 hosts.Add(host);
                 foreach (var endpoint in host.Description.Endpoints)

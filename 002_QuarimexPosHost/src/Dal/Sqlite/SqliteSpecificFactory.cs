@@ -45,6 +45,8 @@ namespace braratroBiz.SQLite
             if (!Path.IsPathRooted(FilePath))
                 FilePath = Path.Combine(CommonConstants.GetAppDataLocation("midaRex"), FilePath);
             builder["Data Source"] = FilePath;
+            // Each unit of work opens its own transaction; enlisting in an ambient one (WCF mode) locks the file.
+            builder["Enlist"] = "false";
             this.connectionString = builder.ConnectionString;
         }
 

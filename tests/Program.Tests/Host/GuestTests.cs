@@ -78,6 +78,7 @@ namespace Program.Tests.Host
         {
             var find = R("TryGetGuestOperationFailed");
             Fails("api/v1/guests/tryFindGuest", Auth("nobody" + Guid.NewGuid(), "Email"), find, R("GuestWithCardNotFound", R("ByEmail")));
+            Assert.Equal(1, (int)host.Send(HttpMethod.Post, "api/v1/guests/tryFindGuest", Auth("nobody", "Email")).Body["faultReason"]);  // GuestNotFound
             Fails("api/v1/guests/tryFindGuest", Auth("nobody" + Guid.NewGuid(), "CertificateNumber"), find, R("GuestWithCardNotFound", R("ByCertificateNumber")));
             var shared = "S" + Guid.NewGuid().ToString("N");
             Register(shared);

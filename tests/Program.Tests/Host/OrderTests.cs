@@ -10,6 +10,7 @@ using braratroBiz.Auth.Security;
 using jalneLio.Common;
 using Newtonsoft.Json.Linq;
 using Quarimex.Pos.Host;
+using Quarimex.Pos.Contracts.Exceptions;
 using Xunit;
 
 namespace Program.Tests.Host
@@ -215,8 +216,9 @@ namespace Program.Tests.Host
         {
             var maria = Checkin(Maria, 1000);
             AssertFault(Send("pay", new { orderId = maria, walletId = W4, sum = 10 }), "PayOperationFailed", Texts.GetString("UserWalletIsDeleted"));
-            AssertFault(Send("pay", new { orderId = maria, walletId = W3, sum = 500 }), "PayOperationFailed",
-                string.Format(Texts.GetString("NotEnoughMoneyOnUserWalletBalance"), 500m, 300m));
+            var shortPay = Send("pay", new { orderId = maria, walletId = W3, sum = 500 });
+            AssertFault(shortPay, "PayOperationFailed", string.Format(Texts.GetString("NotEnoughMoneyOnUserWalletBalance"), 500m, 300m));
+            Assert.Equal("NotEnoughMoney", ((QuarimexFaultReason)(int)shortPay.Body["faultReason"]).ToString());
             Assert.Equal(300m, Balance(maria, W3));
 
             var ivan = Checkin(Ivan, 100);

@@ -4,6 +4,8 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using jalneLio.Common.Domain.DAL;
 using jalneLio.Common.Exceptions;
+using jalneLio.Service.Contracts.Front;
+using jalneLio.Service.Contracts.Front.Exceptions;
 using midaRex.Pos.Common;
 using midaRex.Pos.Common.RequestPipeline;
 using NHibernate;
@@ -84,7 +86,8 @@ namespace Quarimex.Pos.Host
 
             var guest = guestIds.Select(id => session.Get<Guest>(id)).FirstOrDefault(g => g != null);
             if (guest == null)
-                throw new BusinessProcessException($"Guest not found by {authData.SearchScope} '{credential}'", string.Format(Resources.GuestWithCardNotFound, scopeText));
+                throw new JalneLioException($"Guest not found by {authData.SearchScope} '{credential}'", string.Format(Resources.GuestWithCardNotFound, scopeText),
+                    FaultReason.GuestNotFound);
             if (guest.IsDeleted)
                 throw new BusinessProcessException($"Guest {guest.Id} is deleted", Resources.GuestIsDeleted);
             return guest;

@@ -5,6 +5,8 @@ using braratroBiz.Auth.Security;
 using jalneLio.Common;
 using jalneLio.Common.Domain.DAL;
 using jalneLio.Common.Exceptions;
+using jalneLio.Service.Contracts.Front;
+using jalneLio.Service.Contracts.Front.Exceptions;
 using jalneLio.Common.Hibernate;
 using midaRex.Pos.Common.RequestPipeline;
 using midaRex.Pos.Common.Services;
@@ -100,8 +102,8 @@ namespace Quarimex.Pos.Host
                 if (!wallet.IsActive)
                     throw new BusinessProcessException($"Wallet {wallet.Id} is not active", Resources.UserWalletIsNotActive);
                 if (wallet.Balance < r.Sum)
-                    throw new BusinessProcessException($"Wallet {wallet.Id} balance {wallet.Balance} is less than {r.Sum}",
-                        string.Format(Resources.NotEnoughMoneyOnUserWalletBalance, r.Sum, wallet.Balance));
+                    throw new JalneLioException($"Wallet {wallet.Id} balance {wallet.Balance} is less than {r.Sum}",
+                        string.Format(Resources.NotEnoughMoneyOnUserWalletBalance, r.Sum, wallet.Balance), FaultReason.NotEnoughMoney);
                 wallet.Balance -= r.Sum;
                 payment.WalletId = wallet.Id;
             }
@@ -111,10 +113,10 @@ namespace Quarimex.Pos.Host
                 if (certificate == null)
                     throw new BusinessProcessException($"No certificate is bound to order {order.Id}", Resources.CertificateNotFound);
                 if (certificate.Balance <= 0)
-                    throw new BusinessProcessException($"Certificate {certificate.Number} balance is empty", Resources.CertificateBalanceIsEmpty);
+                    throw new JalneLioException($"Certificate {certificate.Number} balance is empty", Resources.CertificateBalanceIsEmpty, FaultReason.NotEnoughMoney);
                 if (certificate.Balance < r.Sum)
-                    throw new BusinessProcessException($"Certificate {certificate.Number} balance {certificate.Balance} is less than {r.Sum}",
-                        string.Format(Resources.NotEnoughMoneyOnCertificateBalance, r.Sum, certificate.Balance));
+                    throw new JalneLioException($"Certificate {certificate.Number} balance {certificate.Balance} is less than {r.Sum}",
+                        string.Format(Resources.NotEnoughMoneyOnCertificateBalance, r.Sum, certificate.Balance), FaultReason.NotEnoughMoney);
                 certificate.Balance -= r.Sum;
                 payment.CertificateId = certificate.Id;
             }

@@ -5,6 +5,9 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Threading;
+using jalneLio.Common;
+using jalneLio.Common.TimeSyncer;
+using midaRex.Pos.Synchronization.Helpers;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -172,6 +175,37 @@ namespace Program.Tests.Host
             Assert.Equal(HttpStatusCode.InternalServerError, status);
             Assert.Equal("Specified cast is not valid.", (string)body["Message"]);
             Assert.Equal("1.0.0.0", (string)host.Get(Config + "ping")["version"]);
+        }
+    
+
+        [Fact]
+        public void TimeSynchronizerTakesTheMainServerClockAndSurvivesAnUnreachableOne()
+        {
+            var listener = new HttpListener();
+            listener.Prefixes.Add("http://127.0.0.1:7106/");
+            listener.Start();
+            listener.BeginGetContext(r =>
+            {
+                var context = listener.EndGetContext(r);
+                var body = System.Text.Encoding.UTF8.GetBytes("\"2030-01-01T00:00:00Z\"");
+                context.Response.OutputStream.Write(body, 0, body.Length);
+                context.Response.Close();
+            }, null);
+            try
+            {
+                SyncUriHolder.Instance.UpdateBaseUri("127.0.0.1", 7106);
+                new BaseTimeSynchronizer().Synchronize();
+                Assert.InRange(SystemTime.UtcNow, new DateTime(2030, 1, 1), new DateTime(2030, 1, 1, 0, 1, 0));
+
+                SyncUriHolder.Instance.UpdateBaseUri("127.0.0.1", 1);
+                new BaseTimeSynchronizer().Synchronize();
+                Assert.InRange(SystemTime.UtcNow, new DateTime(2030, 1, 1), new DateTime(2030, 1, 1, 0, 1, 0));
+            }
+            finally
+            {
+                SystemTime.Offset = TimeSpan.Zero;
+                listener.Close();
+            }
         }
     }
 }

@@ -30,8 +30,9 @@ namespace Program.Tests.Host
             host.Get("api/v1/sync");
         }
 
+        /// <summary>Order lines as "CODE:price" or "CODE:price:amount".</summary>
         private static object[] Items(string items) => items.Split(' ').Select(i => i.Split(':'))
-            .Select(p => (object)new { productCode = p[0], price = decimal.Parse(p[1], CultureInfo.InvariantCulture), amount = 1 }).ToArray();
+            .Select(p => (object)new { productCode = p[0], price = decimal.Parse(p[1], CultureInfo.InvariantCulture), amount = p.Length > 2 ? int.Parse(p[2]) : 1 }).ToArray();
 
         private (HttpStatusCode Status, JToken Body) Combo(string action, string comboId, string items, string productCode = null) =>
             host.Send(HttpMethod.Post, "api/v1/" + action, new { comboId, items = Items(items), productCode });
@@ -58,6 +59,20 @@ namespace Program.Tests.Host
             Assert.Equal(new[] { Lunch, Snack }, combos.Select(c => (string)c["comboId"]));
             Assert.Equal(new[] { 140m, 30m }, combos.Select(c => (decimal)c["saving"]));
             Assert.Equal(new[] { "SOUP", "MAIN", "DRINK" }, combos[0]["productCodes"].Select(c => (string)c));
+        }
+
+        [Fact]
+        public void LineAmountCountsItsUnitsIntoCombos()
+        {
+            var orderId = Guid.NewGuid();
+            host.Post("api/v1/checkin", new { orderId, number = "C-2", sum = 600, items = Items("MAIN:200:2 DRINK:100:2") });
+
+            var combos = (JArray)host.Post("api/v1/optimalCombos", new { orderId })["combos"];
+
+            Assert.Equal(new[] { Snack, Snack }, combos.Select(c => (string)c["comboId"]));
+            Assert.Equal(new[] { 120m, 120m }, combos.Select(c => (decimal)c["saving"]));
+            Assert.True((bool)HostFixture.Ok(Combo("comboCheckAndPrice", Snack, "MAIN:200:2 DRINK:100:1"))["isComplete"]);
+            Assert.False((bool)HostFixture.Ok(Combo("comboCheckAndPrice", Snack, "MAIN:200:2 DRINK:100:0"))["isComplete"]);
         }
 
         [Fact]

@@ -191,7 +191,7 @@ namespace Quarimex.Pos.Host
                     .FirstOrDefault();
                 if (best == null)
                     return new OptimalCombosResult { Combos = result };
-                best.Taken.ForEach(i => items.Remove(i));
+                best.Taken.ForEach(i => i.Amount--);
                 result.Add(new ComboInfo { ComboId = best.Combo.Id, Name = best.Combo.Name, Price = best.Combo.Price, ProductCodes = ProductCodes(best.Combo), Saving = best.Saving });
             }
         }, Resources.PickOptimalCombosOperationFailed);
@@ -300,10 +300,10 @@ namespace Quarimex.Pos.Host
         private static List<string> ProductCodes(Combo combo) =>
             combo.ProductCodes.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(c => c.Trim()).ToList();
 
-        /// <summary>One item (order line) per product code of the combo, the dearest first; null when the items don't complete it.</summary>
+        /// <summary>One unit of an order line per product code of the combo, the dearest first; null when the items don't complete it.</summary>
         private static List<OrderItem> TakeComboItems(List<OrderItem> items, Combo combo)
         {
-            var left = items.OrderByDescending(i => i.Price).ToList();
+            var left = items.SelectMany(i => Enumerable.Repeat(i, Math.Max(0, (int)i.Amount))).OrderByDescending(i => i.Price).ToList();
             var taken = new List<OrderItem>();
             foreach (var code in ProductCodes(combo))
             {

@@ -42,10 +42,10 @@ namespace Program.Tests.Host
         }
 
         /// <summary>Registers a guest with a unique phone, email, card number and track; returns the phone.</summary>
-        private string Register(string cardNumber = null)
+        private string Register()
         {
             var phone = "+7" + Guid.NewGuid().ToString("N");
-            G("registerGuest", new { name = "Guest " + phone, phone, email = phone + "@test", cardNumber = cardNumber ?? "N" + phone, cardTrack = "T" + phone });
+            G("registerGuest", new { name = "Guest " + phone, phone, email = phone + "@test", cardNumber = "N" + phone, cardTrack = "T" + phone });
             return phone;
         }
 
@@ -80,10 +80,8 @@ namespace Program.Tests.Host
             Fails("api/v1/guests/tryFindGuest", Auth("nobody" + Guid.NewGuid(), "Email"), find, R("GuestWithCardNotFound", R("ByEmail")));
             Assert.Equal(1, (int)host.Send(HttpMethod.Post, "api/v1/guests/tryFindGuest", Auth("nobody", "Email")).Body["faultReason"]);  // GuestNotFound
             Fails("api/v1/guests/tryFindGuest", Auth("nobody" + Guid.NewGuid(), "CertificateNumber"), find, R("GuestWithCardNotFound", R("ByCertificateNumber")));
-            var shared = "S" + Guid.NewGuid().ToString("N");
-            Register(shared);
-            Register(shared);
-            Fails("api/v1/guests/tryFindGuest", Auth(shared, "CardNumber"), find, R("AmbiguousGuestByCardNumber"));
+            // Two guests of the main server's data hold card 4004.
+            Fails("api/v1/guests/tryFindGuest", Auth("4004", "CardNumber"), find, R("AmbiguousGuestByCardNumber"));
             Fails("api/v1/guests/tryFindGuest", Auth("+79007778899", "Phone"), find, R("GuestIsDeleted"));
             Fails("api/v1/checkin", new { orderId = Guid.NewGuid(), number = "x", sum = 1, authData = Auth("3003", "CardNumber") }, R("CheckinOperationFailed"), R("GuestIsDeleted"));
         }
@@ -107,6 +105,19 @@ namespace Program.Tests.Host
             Fails("api/v1/guests/bindCardToPhone", new { phone, cardNumber = "1001" }, op, R("BindCardToPhoneFailedCardNumberExists"));
             Fails("api/v1/guests/bindCardToPhone", new { phone, cardNumber = "B" + Guid.NewGuid().ToString("N"), cardTrack = "T1001" },
                 op, R("BindCardToPhoneFailedCardTrackExists", "Иван Петров"));
+        }
+
+        [Fact]
+        public void RegisterGuestRefusesTakenNumberAndTrack()
+        {
+            var op = R("RegisterGuestFailed");
+            Fails("api/v1/guests/registerGuest", new { name = "Dup", phone = "+7" + Guid.NewGuid().ToString("N"), cardNumber = "1001" }, op, R("BindCardToPhoneFailedCardNumberExists"));
+            var phone = "+7" + Guid.NewGuid().ToString("N");
+            Fails("api/v1/guests/registerGuest", new { name = "Dup", phone, cardNumber = "N" + phone, cardTrack = "T1001" },
+                op, R("BindCardToPhoneFailedCardTrackExists", "Иван Петров"));
+            Assert.Equal("Иван Петров", (string)G("tryFindGuest", Auth("1001", "CardNumber"))["guest"]["name"]);
+            // The refused registration leaves no guest behind.
+            Assert.Equal(HttpStatusCode.BadRequest, host.Send(HttpMethod.Post, "api/v1/guests/tryFindGuest", Auth(phone, "Phone")).Status);
         }
 
         [Fact]

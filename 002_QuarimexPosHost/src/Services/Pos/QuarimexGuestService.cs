@@ -23,20 +23,12 @@ namespace Quarimex.Pos.Host
             var guest = new Guest { Name = r.Name, Phone = r.Phone, Email = r.Email };
             session.Save(guest);
             if (!string.IsNullOrEmpty(r.CardNumber) || !string.IsNullOrEmpty(r.CardTrack))
-                session.Save(new GuestCard { GuestId = guest.Id, Number = r.CardNumber, Track = r.CardTrack });
+                AddCard(session, guest, r.CardNumber, r.CardTrack);
         }, Resources.RegisterGuestFailed);
 
         public void BindCardToPhone(BindCardToPhoneRequest request) => Run(request, (session, r) =>
-        {
-            var guest = FindGuest(session, new AuthData { Credential = r.Phone, SearchScope = SearchScope.Phone });
-            if (session.Query<GuestCard>().Any(c => c.Number == r.CardNumber && c.GuestId != guest.Id))
-                throw new BusinessProcessException($"Card number {r.CardNumber} belongs to another guest", Resources.BindCardToPhoneFailedCardNumberExists);
-            var trackCard = string.IsNullOrEmpty(r.CardTrack) ? null : session.Query<GuestCard>().FirstOrDefault(c => c.Track == r.CardTrack && c.GuestId != guest.Id);
-            if (trackCard != null)
-                throw new BusinessProcessException($"Card track {r.CardTrack} belongs to guest {trackCard.GuestId}",
-                    string.Format(Resources.BindCardToPhoneFailedCardTrackExists, session.Get<Guest>(trackCard.GuestId)?.Name));
-            session.Save(new GuestCard { GuestId = guest.Id, Number = r.CardNumber, Track = r.CardTrack });
-        }, Resources.BindCardToPhoneFailed);
+            AddCard(session, FindGuest(session, new AuthData { Credential = r.Phone, SearchScope = SearchScope.Phone }), r.CardNumber, r.CardTrack),
+            Resources.BindCardToPhoneFailed);
 
         public UserWalletsResult GetUserWallets(UserWalletsRequest request) => Call(request, (session, r) =>
         {
@@ -88,6 +80,18 @@ namespace Quarimex.Pos.Host
                 throw new BusinessProcessException($"Certificate {certificate.Number} is already activated", Resources.CertificateIsAlreadyActivated);
             certificate.IsActivated = true;
         }, Resources.CertificateActivationFailed);
+
+        /// <summary>Gives the guest a card; a card number or track that another guest holds is refused.</summary>
+        private static void AddCard(ISession session, Guest guest, string cardNumber, string cardTrack)
+        {
+            if (!string.IsNullOrEmpty(cardNumber) && session.Query<GuestCard>().Any(c => c.Number == cardNumber && c.GuestId != guest.Id))
+                throw new BusinessProcessException($"Card number {cardNumber} belongs to another guest", Resources.BindCardToPhoneFailedCardNumberExists);
+            var trackCard = string.IsNullOrEmpty(cardTrack) ? null : session.Query<GuestCard>().FirstOrDefault(c => c.Track == cardTrack && c.GuestId != guest.Id);
+            if (trackCard != null)
+                throw new BusinessProcessException($"Card track {cardTrack} belongs to guest {trackCard.GuestId}",
+                    string.Format(Resources.BindCardToPhoneFailedCardTrackExists, session.Get<Guest>(trackCard.GuestId)?.Name));
+            session.Save(new GuestCard { GuestId = guest.Id, Number = cardNumber, Track = cardTrack });
+        }
 
         private static Certificate LoadCertificate(ISession session, string number) =>
             FindCertificate(session, number) ?? throw new BusinessProcessException($"Certificate {number} not found", Resources.CertificateWithNumberNotFound);

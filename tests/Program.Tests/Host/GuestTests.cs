@@ -180,6 +180,26 @@ namespace Program.Tests.Host
         }
 
         [Fact]
+        public void AbortAndRefundLetTheCertificateBeBoundAgain()
+        {
+            var aborted = Checkin();
+            Bind(aborted, "CERT-ACTIVE");
+            host.Post("api/v1/pay", new { orderId = aborted, sum = 150 });
+            host.Post("api/v1/abort", new { orderId = aborted });
+
+            var refunded = Checkin();
+            Bind(refunded, "CERT-ACTIVE");
+            host.Post("api/v1/pay", new { orderId = refunded, sum = 200 });
+            host.Post("api/v1/close", new { orderId = refunded });
+            host.Post("api/v1/refund", new { orderId = refunded });
+
+            var orderId = Checkin();
+            Bind(orderId, "CERT-ACTIVE");
+            host.Post("api/v1/pay", new { orderId, sum = 1000 });
+            Assert.Equal(1000m, (decimal)host.Post("api/v1/getPayments", new { orderId })["paidSum"]);
+        }
+
+        [Fact]
         public void CertificatePaymentRefusesEmptyAndShortBalance()
         {
             var op = R("PayOperationFailed");

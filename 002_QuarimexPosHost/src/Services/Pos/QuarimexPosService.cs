@@ -138,6 +138,7 @@ namespace Quarimex.Pos.Host
         {
             var order = LoadOrder(session, r.OrderId, OrderStatus.Open);
             ReturnPayments(session, order, PaymentStatus.Cancelled);
+            ReleaseCertificate(session, order);
             order.Status = OrderStatus.Aborted;
         }, Resources.AbortOperationFailed);
 
@@ -271,10 +272,18 @@ namespace Quarimex.Pos.Host
             payment.Status = status;
         }
 
+        /// <summary>An aborted or refunded order lets go of its certificate, so that another order can take it.</summary>
+        private static void ReleaseCertificate(ISession session, Order order)
+        {
+            if (order.CertificateId.HasValue)
+                session.Get<Certificate>(order.CertificateId.Value).OrderId = null;
+        }
+
         private static RefundResult DoRefund(ISession session, Order order)
         {
             CheckStatus(order, OrderStatus.Closed);
             var refundedSum = ReturnPayments(session, order, PaymentStatus.Refunded);
+            ReleaseCertificate(session, order);
             order.Status = OrderStatus.Refunded;
             return new RefundResult { RefundedSum = refundedSum };
         }

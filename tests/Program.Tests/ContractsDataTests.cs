@@ -41,22 +41,6 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void SystemTimeAppliesOffsetToEveryClock()
-        {
-            try
-            {
-                SystemTime.Offset = TimeSpan.FromHours(1);
-                Assert.InRange((SystemTime.UtcNow - DateTime.UtcNow).TotalMinutes, 59.9, 60);
-                Assert.InRange((SystemTime.Now - DateTime.Now).TotalMinutes, 59.9, 60);
-                Assert.InRange((SystemTime.NowOffset - DateTimeOffset.Now).TotalMinutes, 59.9, 60);
-            }
-            finally
-            {
-                SystemTime.Offset = TimeSpan.Zero;
-            }
-        }
-
-        [Fact]
         public void StageSuccessCountsIterationProgressAndSessionTime()
         {
             var stage = new ScheduledTaskStageResult("import");

@@ -1,8 +1,8 @@
 using System;
-using System.Net;
 using System.Threading;
 using jalneLio.Common.Logging;
 using midaRex.Pos.Synchronization.Helpers;
+using midaRex.Pos.Synchronization.Services;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 
@@ -39,12 +39,9 @@ namespace jalneLio.Common.TimeSyncer
 
             try
             {
-                using (var client = new WebClient())
-                {
-                    var json = client.DownloadString(new Uri(baseUri, "time"));
-                    var serverUtc = JsonConvert.DeserializeObject<DateTime>(json, new JsonSerializerSettings { DateTimeZoneHandling = DateTimeZoneHandling.Utc });
-                    SystemTime.Offset = serverUtc - DateTime.UtcNow;
-                }
+                var serverUtc = JsonConvert.DeserializeObject<DateTime>(MainServerClient.Get("time"),
+                    new JsonSerializerSettings { DateTimeZoneHandling = DateTimeZoneHandling.Utc });
+                SystemTime.Offset = serverUtc - DateTime.UtcNow;
                 log.Debug($"Time synchronized with the main server, offset {SystemTime.Offset}");
             }
             catch (Exception e)

@@ -4,9 +4,9 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
-using System.Resources;
 using Newtonsoft.Json.Linq;
 using Xunit;
+using static Program.Tests.Host.HostFixture;
 
 namespace Program.Tests.Host
 {
@@ -36,15 +36,6 @@ namespace Program.Tests.Host
 
         private (HttpStatusCode Status, JToken Body) Combo(string action, string comboId, string items, string productCode = null) =>
             host.Send(HttpMethod.Post, "api/v1/" + action, new { comboId, items = Items(items), productCode });
-
-        private static string Text(string name) =>
-            new ResourceManager("Quarimex.Pos.Host.Properties.Resources", typeof(Quarimex.Pos.Host.QuarimexPosService).Assembly).GetString(name);
-
-        private static void Refused((HttpStatusCode Status, JToken Body) r, string frontMessage)
-        {
-            Assert.Equal(HttpStatusCode.BadRequest, r.Status);
-            Assert.Equal(frontMessage, (string)r.Body["frontMessage"]);
-        }
 
         [Fact]
         public void OptimalCombosTakeTheLargerSavingFirstAndEachItemOnce()

@@ -1,11 +1,10 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
-using System.Xml.Linq;
 using Newtonsoft.Json.Linq;
 using Xunit;
+using static Program.Tests.Host.HostFixture;
 
 namespace Program.Tests.Host
 {
@@ -14,7 +13,6 @@ namespace Program.Tests.Host
     public class GuestTests
     {
         private static bool synced;
-        private static readonly XDocument Resx = XDocument.Load(Path.Combine(HostFixture.Root, "002_QuarimexPosHost", "src", "Properties", "Resources.resx"));
         private readonly HostFixture host;
 
         public GuestTests(HostFixture host)
@@ -26,20 +24,13 @@ namespace Program.Tests.Host
             synced = true;
         }
 
-        private static string R(string name, params object[] args) =>
-            string.Format(Resx.Root.Elements("data").Single(d => (string)d.Attribute("name") == name).Element("value").Value, args);
-
         private static object Auth(string credential, string scope) => new { credential, searchScope = scope };
 
         private JToken G(string action, object body) => host.Post("api/v1/guests/" + action, body);
 
         /// <summary>A business refusal: 400 with the operation's text, a newline and the rule's text.</summary>
-        private void Fails(string path, object body, string operation, string rule)
-        {
-            var (status, b) = host.Send(HttpMethod.Post, path, body);
-            Assert.True(status == HttpStatusCode.BadRequest, $"{path}: {status} {b}");
-            Assert.Equal(operation + Environment.NewLine + rule, (string)b["frontMessage"]);
-        }
+        private void Fails(string path, object body, string operation, string rule) =>
+            Refused(host.Send(HttpMethod.Post, path, body), operation + Environment.NewLine + rule);
 
         /// <summary>Registers a guest with a unique phone, email, card number and track; returns the phone.</summary>
         private string Register()
@@ -76,14 +67,14 @@ namespace Program.Tests.Host
         [Fact]
         public void GuestLookupRefusesUnknownAmbiguousAndDeletedGuests()
         {
-            var find = R("TryGetGuestOperationFailed");
-            Fails("api/v1/guests/tryFindGuest", Auth("nobody" + Guid.NewGuid(), "Email"), find, R("GuestWithCardNotFound", R("ByEmail")));
+            var find = Text("TryGetGuestOperationFailed");
+            Fails("api/v1/guests/tryFindGuest", Auth("nobody" + Guid.NewGuid(), "Email"), find, Text("GuestWithCardNotFound", Text("ByEmail")));
             Assert.Equal(1, (int)host.Send(HttpMethod.Post, "api/v1/guests/tryFindGuest", Auth("nobody", "Email")).Body["faultReason"]);  // GuestNotFound
-            Fails("api/v1/guests/tryFindGuest", Auth("nobody" + Guid.NewGuid(), "CertificateNumber"), find, R("GuestWithCardNotFound", R("ByCertificateNumber")));
+            Fails("api/v1/guests/tryFindGuest", Auth("nobody" + Guid.NewGuid(), "CertificateNumber"), find, Text("GuestWithCardNotFound", Text("ByCertificateNumber")));
             // Two guests of the main server's data hold card 4004.
-            Fails("api/v1/guests/tryFindGuest", Auth("4004", "CardNumber"), find, R("AmbiguousGuestByCardNumber"));
-            Fails("api/v1/guests/tryFindGuest", Auth("+79007778899", "Phone"), find, R("GuestIsDeleted"));
-            Fails("api/v1/checkin", new { orderId = Guid.NewGuid(), number = "x", sum = 1, authData = Auth("3003", "CardNumber") }, R("CheckinOperationFailed"), R("GuestIsDeleted"));
+            Fails("api/v1/guests/tryFindGuest", Auth("4004", "CardNumber"), find, Text("AmbiguousGuestByCardNumber"));
+            Fails("api/v1/guests/tryFindGuest", Auth("+79007778899", "Phone"), find, Text("GuestIsDeleted"));
+            Fails("api/v1/checkin", new { orderId = Guid.NewGuid(), number = "x", sum = 1, authData = Auth("3003", "CardNumber") }, Text("CheckinOperationFailed"), Text("GuestIsDeleted"));
         }
 
         [Fact]
@@ -101,20 +92,20 @@ namespace Program.Tests.Host
         public void BindCardToPhoneRefusesTakenNumberAndTrack()
         {
             var phone = Register();
-            var op = R("BindCardToPhoneFailed");
-            Fails("api/v1/guests/bindCardToPhone", new { phone, cardNumber = "1001" }, op, R("BindCardToPhoneFailedCardNumberExists"));
+            var op = Text("BindCardToPhoneFailed");
+            Fails("api/v1/guests/bindCardToPhone", new { phone, cardNumber = "1001" }, op, Text("BindCardToPhoneFailedCardNumberExists"));
             Fails("api/v1/guests/bindCardToPhone", new { phone, cardNumber = "B" + Guid.NewGuid().ToString("N"), cardTrack = "T1001" },
-                op, R("BindCardToPhoneFailedCardTrackExists", "Иван Петров"));
+                op, Text("BindCardToPhoneFailedCardTrackExists", "Иван Петров"));
         }
 
         [Fact]
         public void RegisterGuestRefusesTakenNumberAndTrack()
         {
-            var op = R("RegisterGuestFailed");
-            Fails("api/v1/guests/registerGuest", new { name = "Dup", phone = "+7" + Guid.NewGuid().ToString("N"), cardNumber = "1001" }, op, R("BindCardToPhoneFailedCardNumberExists"));
+            var op = Text("RegisterGuestFailed");
+            Fails("api/v1/guests/registerGuest", new { name = "Dup", phone = "+7" + Guid.NewGuid().ToString("N"), cardNumber = "1001" }, op, Text("BindCardToPhoneFailedCardNumberExists"));
             var phone = "+7" + Guid.NewGuid().ToString("N");
             Fails("api/v1/guests/registerGuest", new { name = "Dup", phone, cardNumber = "N" + phone, cardTrack = "T1001" },
-                op, R("BindCardToPhoneFailedCardTrackExists", "Иван Петров"));
+                op, Text("BindCardToPhoneFailedCardTrackExists", "Иван Петров"));
             Assert.Equal("Иван Петров", (string)G("tryFindGuest", Auth("1001", "CardNumber"))["guest"]["name"]);
             // The refused registration leaves no guest behind.
             Assert.Equal(HttpStatusCode.BadRequest, host.Send(HttpMethod.Post, "api/v1/guests/tryFindGuest", Auth(phone, "Phone")).Status);
@@ -140,7 +131,7 @@ namespace Program.Tests.Host
             Assert.Equal((Guid)set["id"], (Guid)info["id"]);
             Assert.Equal("Guest " + referrer, (string)info["name"]);
             Fails("api/v1/guests/setReferrer", new { authData = Auth(guest, "Phone"), referrerAuthData = Auth("T" + guest, "CardTrack") },
-                R("SetReferrerFailed"), R("GuestCannotBeOwnReferrer"));
+                Text("SetReferrerFailed"), Text("GuestCannotBeOwnReferrer"));
         }
 
         [Fact]
@@ -152,7 +143,7 @@ namespace Program.Tests.Host
             Assert.Equal("Мария Сидорова", (string)info["guestName"]);
             Assert.Equal("Утерян владельцем", (string)G("getCertificateInfo", new { certificateNumber = "CERT-BLOCKED-REASON" })["blockReason"]);
             Assert.Equal(2020, ((DateTime)G("getCertificateInfo", new { certificateNumber = "CERT-EXPIRED" })["expiresOn"]).Year);
-            Fails("api/v1/guests/getCertificateInfo", new { certificateNumber = "none" }, R("GetCertificateInfoFailed"), R("CertificateWithNumberNotFound"));
+            Fails("api/v1/guests/getCertificateInfo", new { certificateNumber = "none" }, Text("GetCertificateInfoFailed"), Text("CertificateWithNumberNotFound"));
         }
 
         [Fact]
@@ -161,9 +152,9 @@ namespace Program.Tests.Host
             Assert.False((bool)G("getCertificateInfo", new { certificateNumber = "G-CERT-NEW" })["isActivated"]);
             G("activateCertificate", new { certificateNumber = "G-CERT-NEW" });
             Assert.True((bool)G("getCertificateInfo", new { certificateNumber = "G-CERT-NEW" })["isActivated"]);
-            var op = R("CertificateActivationFailed");
-            Fails("api/v1/guests/activateCertificate", new { certificateNumber = "G-CERT-NEW" }, op, R("CertificateIsAlreadyActivated"));
-            Fails("api/v1/guests/activateCertificate", new { certificateNumber = "none" }, op, R("CertificateWithNumberNotFound"));
+            var op = Text("CertificateActivationFailed");
+            Fails("api/v1/guests/activateCertificate", new { certificateNumber = "G-CERT-NEW" }, op, Text("CertificateIsAlreadyActivated"));
+            Fails("api/v1/guests/activateCertificate", new { certificateNumber = "none" }, op, Text("CertificateWithNumberNotFound"));
         }
 
         [Fact]
@@ -202,14 +193,14 @@ namespace Program.Tests.Host
         [Fact]
         public void CertificatePaymentRefusesEmptyAndShortBalance()
         {
-            var op = R("PayOperationFailed");
+            var op = Text("PayOperationFailed");
             var empty = Checkin();
             Bind(empty, "G-CERT-EMPTY");
-            Fails("api/v1/pay", new { orderId = empty, sum = 1 }, op, R("CertificateBalanceIsEmpty"));
+            Fails("api/v1/pay", new { orderId = empty, sum = 1 }, op, Text("CertificateBalanceIsEmpty"));
             var small = Checkin();
             Bind(small, "G-CERT-SMALL");
-            Fails("api/v1/pay", new { orderId = small, sum = 150 }, op, R("NotEnoughMoneyOnCertificateBalance", 150, 100));
-            Fails("api/v1/pay", new { orderId = Checkin(), sum = 1 }, op, R("CertificateNotFound"));
+            Fails("api/v1/pay", new { orderId = small, sum = 150 }, op, Text("NotEnoughMoneyOnCertificateBalance", 150, 100));
+            Fails("api/v1/pay", new { orderId = Checkin(), sum = 1 }, op, Text("CertificateNotFound"));
         }
 
         [Fact]
@@ -217,17 +208,17 @@ namespace Program.Tests.Host
         {
             var orderId = Checkin();
             void Refused(Guid order, string number, string rule) =>
-                Fails("api/v1/bindCertificate", new { orderId = order, certificateNumber = number }, R("CertificateBindToOrderError", number, order), rule);
-            Refused(orderId, "none", R("CertificateNotFound"));
-            Refused(orderId, "CERT-DELETED", R("CertificateIsDeleted"));
-            Refused(orderId, "CERT-BLOCKED", R("CertificateIsBlocked"));
-            Refused(orderId, "CERT-BLOCKED-REASON", R("CertificateIsBlockedWithReason", "Утерян владельцем"));
-            Refused(orderId, "CERT-EXPIRED", R("CertificateIsExpired"));
-            Refused(orderId, "CERT-NOT-ACTIVATED", R("CertificateIsNotActivated"));
-            Refused(orderId, "G-CERT-OWNED", R("CertificateBelongsToGuestDiffferentFromOrder"));
+                Fails("api/v1/bindCertificate", new { orderId = order, certificateNumber = number }, Text("CertificateBindToOrderError", number, order), rule);
+            Refused(orderId, "none", Text("CertificateNotFound"));
+            Refused(orderId, "CERT-DELETED", Text("CertificateIsDeleted"));
+            Refused(orderId, "CERT-BLOCKED", Text("CertificateIsBlocked"));
+            Refused(orderId, "CERT-BLOCKED-REASON", Text("CertificateIsBlockedWithReason", "Утерян владельцем"));
+            Refused(orderId, "CERT-EXPIRED", Text("CertificateIsExpired"));
+            Refused(orderId, "CERT-NOT-ACTIVATED", Text("CertificateIsNotActivated"));
+            Refused(orderId, "G-CERT-OWNED", Text("CertificateBelongsToGuestDiffferentFromOrder"));
             Bind(orderId, "G-CERT-A");
-            Refused(Checkin(), "G-CERT-A", R("CertificateIsAlreadyUsed"));
-            Refused(orderId, "G-CERT-B", R("AnotherCertificateIsBindedToOrder"));
+            Refused(Checkin(), "G-CERT-A", Text("CertificateIsAlreadyUsed"));
+            Refused(orderId, "G-CERT-B", Text("AnotherCertificateIsBindedToOrder"));
             // The owner's own order takes the owner's certificate.
             Bind(Checkin(Auth("2002", "CardNumber")), "G-CERT-OWNED");
         }

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Resources;
 using System.Text;
 using System.Threading;
 using System.Xml.Linq;
@@ -114,6 +115,18 @@ namespace Program.Tests.Host
             new { login = Login, password = Password, mainServerHost = "127.0.0.1", bizPortToSync = MainServerPort });
 
         public const string Login = "admin", Password = "secret";
+
+        private static readonly ResourceManager Texts = new ResourceManager("Quarimex.Pos.Host.Properties.Resources", typeof(Quarimex.Pos.Host.QuarimexPosService).Assembly);
+
+        /// <summary>A text of the host's resources, formatted with args when there are any.</summary>
+        public static string Text(string name, params object[] args) => args.Length == 0 ? Texts.GetString(name) : string.Format(Texts.GetString(name), args);
+
+        /// <summary>A business refusal: 400 with this front message.</summary>
+        public static void Refused((HttpStatusCode Status, JToken Body) r, string frontMessage)
+        {
+            Assert.True(r.Status == HttpStatusCode.BadRequest, $"{r.Status}: {r.Body}");
+            Assert.Equal(frontMessage, (string)r.Body["frontMessage"]);
+        }
 
         public static JToken Ok((HttpStatusCode Status, JToken Body) r)
         {

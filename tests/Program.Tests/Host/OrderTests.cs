@@ -5,13 +5,13 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Reflection;
-using System.Resources;
 using braratroBiz.Auth.Security;
 using jalneLio.Common;
 using Newtonsoft.Json.Linq;
 using Quarimex.Pos.Host;
 using Quarimex.Pos.Contracts.Exceptions;
 using Xunit;
+using static Program.Tests.Host.HostFixture;
 
 namespace Program.Tests.Host
 {
@@ -24,7 +24,6 @@ namespace Program.Tests.Host
         private const string W1 = "b1000000-0000-0000-0000-000000000001", W2 = "b1000000-0000-0000-0000-000000000002",
             W3 = "b1000000-0000-0000-0000-000000000003", W4 = "b1000000-0000-0000-0000-000000000004";
         private static readonly object Ivan = new { credential = "1001", searchScope = 0 }, Maria = new { credential = "+79004445566", searchScope = 2 };
-        private static readonly ResourceManager Texts = new ResourceManager("Quarimex.Pos.Host.Properties.Resources", typeof(QuarimexPosService).Assembly);
         private readonly HostFixture host;
         private readonly string token;
 
@@ -41,13 +40,15 @@ namespace Program.Tests.Host
         private (HttpStatusCode Status, JToken Body) Send(string action, object body, string accessToken = null) =>
             host.Send(HttpMethod.Post, "api/v2/" + action, body, accessToken ?? token);
 
-        private static string Front(string operation, string rule) => Texts.GetString(operation) + Environment.NewLine + rule;
-
         private static void AssertFault((HttpStatusCode Status, JToken Body) r, string operation, string rule = null)
         {
+            if (rule != null)
+            {
+                Refused(r, Text(operation) + Environment.NewLine + rule);
+                return;
+            }
             Assert.Equal(HttpStatusCode.BadRequest, r.Status);
-            if (rule == null) Assert.StartsWith(Texts.GetString(operation), (string)r.Body["frontMessage"]);
-            else Assert.Equal(Front(operation, rule), (string)r.Body["frontMessage"]);
+            Assert.StartsWith(Text(operation), (string)r.Body["frontMessage"]);
         }
 
         private Guid Checkin(object authData, decimal sum, string number = null)
@@ -84,10 +85,10 @@ namespace Program.Tests.Host
             Assert.Equal(HttpStatusCode.OK, Send("getPayments", new { orderId = Checkin(null, 10) }).Status);
             Assert.NotNull(host.Get("api/v2/getAccessToken?userName=admin&password=secret&terminalId=T1&clientProtocol=1"));
 
-            AssertFault(host.Send(HttpMethod.Get, "api/v2/getAccessToken?userName=other&password=secret"), "GetAccessTokenFailed", Texts.GetString("LoginDiffersFromExisting"));
+            AssertFault(host.Send(HttpMethod.Get, "api/v2/getAccessToken?userName=other&password=secret"), "GetAccessTokenFailed", Text("LoginDiffersFromExisting"));
             AssertFault(host.Send(HttpMethod.Get, "api/v2/getAccessToken?userName=admin&password=wrong"), "GetAccessTokenFailed");
             AssertFault(host.Send(HttpMethod.Get, "api/v2/getAccessToken?userName=admin&password=secret&clientProtocol=0"),
-                "GetAccessTokenFailed", Texts.GetString("PosClientProtocolVersionCantBeLower"));
+                "GetAccessTokenFailed", Text("PosClientProtocolVersionCantBeLower"));
         }
 
         [Fact]
@@ -153,7 +154,7 @@ namespace Program.Tests.Host
 
             Assert.Equal(60m, (decimal)Post("refundExternal", new { number })["refundedSum"]);
             Assert.Equal(1000m, Balance(id, W1));
-            AssertFault(Send("refundExternal", new { number = "EXT-none" }), "RefundOperationFailed", Texts.GetString("OrderNotFound"));
+            AssertFault(Send("refundExternal", new { number = "EXT-none" }), "RefundOperationFailed", Text("OrderNotFound"));
         }
 
         [Fact]
@@ -183,7 +184,7 @@ namespace Program.Tests.Host
         {
             var id = Checkin(Maria, 100);
             Post("pay", new { orderId = id, walletId = W3, sum = 10 });
-            AssertFault(Send("unbindGuestFromOrder", new { orderId = id }), "UpdateOrderOperationFailed", Texts.GetString("CannotUnbindGuestFromOrder"));
+            AssertFault(Send("unbindGuestFromOrder", new { orderId = id }), "UpdateOrderOperationFailed", Text("CannotUnbindGuestFromOrder"));
             Assert.Equal("a1000000-0000-0000-0000-000000000002", (string)Payments(id)["guest"]["id"]);
         }
 
@@ -215,14 +216,14 @@ namespace Program.Tests.Host
         public void PayRefusesDeletedInactiveAndShortWallets()
         {
             var maria = Checkin(Maria, 1000);
-            AssertFault(Send("pay", new { orderId = maria, walletId = W4, sum = 10 }), "PayOperationFailed", Texts.GetString("UserWalletIsDeleted"));
+            AssertFault(Send("pay", new { orderId = maria, walletId = W4, sum = 10 }), "PayOperationFailed", Text("UserWalletIsDeleted"));
             var shortPay = Send("pay", new { orderId = maria, walletId = W3, sum = 500 });
-            AssertFault(shortPay, "PayOperationFailed", string.Format(Texts.GetString("NotEnoughMoneyOnUserWalletBalance"), 500m, 300m));
+            AssertFault(shortPay, "PayOperationFailed", Text("NotEnoughMoneyOnUserWalletBalance", 500m, 300m));
             Assert.Equal("NotEnoughMoney", ((QuarimexFaultReason)(int)shortPay.Body["faultReason"]).ToString());
             Assert.Equal(300m, Balance(maria, W3));
 
             var ivan = Checkin(Ivan, 100);
-            AssertFault(Send("pay", new { orderId = ivan, walletId = W2, sum = 10 }), "PayOperationFailed", Texts.GetString("UserWalletIsNotActive"));
+            AssertFault(Send("pay", new { orderId = ivan, walletId = W2, sum = 10 }), "PayOperationFailed", Text("UserWalletIsNotActive"));
         }
 
         [Fact]
@@ -230,7 +231,7 @@ namespace Program.Tests.Host
         {
             var id = Guid.NewGuid();
             var fault = Send("getPayments", new { orderId = id });
-            AssertFault(fault, "GetPaymentsOperationFailed", Texts.GetString("OrderNotFound"));
+            AssertFault(fault, "GetPaymentsOperationFailed", Text("OrderNotFound"));
             Assert.Contains(id.ToString(), (string)fault.Body["errorMessage"]);
             Assert.Equal(1, CountEvents(host, id.ToString()));
         }

@@ -1,9 +1,9 @@
 using System;
 using System.Net;
 using System.Net.Http;
-using System.Resources;
 using Quarimex.Pos.Host;
 using Xunit;
+using static Program.Tests.Host.HostFixture;
 
 namespace Program.Tests.Host
 {
@@ -21,7 +21,6 @@ namespace Program.Tests.Host
     {
         // Sample data: Ivan (card 1001, 10 %) with the active wallet W1 (1000).
         private const string W1 = "b1000000-0000-0000-0000-000000000001";
-        private static readonly ResourceManager Texts = new ResourceManager("Quarimex.Pos.Host.Properties.Resources", typeof(QuarimexPosService).Assembly);
         private readonly WcfHostFixture host;
         private readonly string token;
 
@@ -78,10 +77,9 @@ namespace Program.Tests.Host
         public void PipelineFaultAnswersBadRequestWithFrontMessage()
         {
             var id = Guid.NewGuid();
-            var (status, body) = host.Send(HttpMethod.Post, "api/v2/pay", new { orderId = id, walletId = W1, sum = 1m }, token);
-            Assert.Equal(HttpStatusCode.BadRequest, status);
-            Assert.Equal($"Order {id} not found", (string)body["errorMessage"]);
-            Assert.Equal(Texts.GetString("PayOperationFailed") + Environment.NewLine + Texts.GetString("OrderNotFound"), (string)body["frontMessage"]);
+            var fault = host.Send(HttpMethod.Post, "api/v2/pay", new { orderId = id, walletId = W1, sum = 1m }, token);
+            Refused(fault, Text("PayOperationFailed") + Environment.NewLine + Text("OrderNotFound"));
+            Assert.Equal($"Order {id} not found", (string)fault.Body["errorMessage"]);
         }
     }
 }

@@ -32,10 +32,10 @@ namespace Quarimex.Pos.Host
             //(Std:2018.01.20 Bug #206771530) ERP requests authorization only by header
             var prop = (HttpRequestMessageProperty)request.Properties[HttpRequestMessageProperty.Name];
 
-            // Requests whose target address contains "getAccessToken" skip the token check. Only
+            // Requests whose target path ends in "/getAccessToken" skip the token check. Only
             // the caller's address and user agent are stored for the thread, and the correlation
             // state is an empty string.
-            if (request.Headers.To.ToString().Contains("getAccessToken"))
+            if (request.Headers.To.AbsolutePath.EndsWith("/getAccessToken"))
             {
                 //auth
                 var remoteEndpointMessageProperty = request.Properties[RemoteEndpointMessageProperty.Name] as RemoteEndpointMessageProperty;

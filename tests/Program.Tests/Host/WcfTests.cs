@@ -62,6 +62,7 @@ namespace Program.Tests.Host
                 Assert.Equal("Wrong access token", (string)body["Message"]);
             }
             Assert.Equal(HttpStatusCode.Unauthorized, host.Send(HttpMethod.Post, "api/v2/guests/userWallets", "{}").Status);
+            Assert.Equal(HttpStatusCode.Unauthorized, host.Send(HttpMethod.Post, "api/v2/checkin?x=getAccessToken", "{}").Status);
             Assert.True((bool)host.Get("api/v1/posConfiguration/ping")["settingsExist"]);
         }
 

@@ -98,7 +98,7 @@ namespace Program.Tests.Host
         {
             var request = new HttpRequestMessage(method, path);
             if (body != null)
-                request.Content = new StringContent(body is string s ? s : JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json");
+                request.Content = body as HttpContent ?? new StringContent(body is string s ? s : JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json");
             if (token != null)
                 request.Headers.Add("AccessToken", token);
             var response = Http.SendAsync(request).Result;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -24,6 +25,10 @@ namespace Program.Tests.Host
 
         private void PointAt(int port) => host.Post(Config + "updateSettings",
             new { login = HostFixture.Login, password = HostFixture.Password, mainServerHost = "127.0.0.1", bizPortToSync = port });
+
+        /// <summary>The configuration operations' login and password, as form fields of the POST body.</summary>
+        private static FormUrlEncodedContent Credentials(string password = HostFixture.Password) =>
+            new FormUrlEncodedContent(new[] { new KeyValuePair<string, string>("login", HostFixture.Login), new KeyValuePair<string, string>("password", password) });
 
         private decimal BonusBalance() => (decimal)host.Post("api/v1/guests/userWallets",
             new { authData = new { credential = "1001", searchScope = 0 } })["wallets"].Single(w => (string)w["name"] == "Бонусы")["balance"];
@@ -143,13 +148,14 @@ namespace Program.Tests.Host
         public void BackupNeedsTheRightPasswordAndCopiesTheDatabase()
         {
             host.UpdateSettings();
-            var (status, body) = host.Send(HttpMethod.Get, Config + $"backupLocalDbInstance?login={HostFixture.Login}&password=wrong");
+            var (status, body) = host.Send(HttpMethod.Post, Config + "backupLocalDbInstance", Credentials("wrong"));
             Assert.Equal(HttpStatusCode.InternalServerError, status);
             Assert.Equal("Wrong password", (string)body["Message"]);
 
             const string folder = "/usr/share/midaRex";
             var existing = Directory.GetFiles(folder, "test_*.sqlite");
-            host.Get(Config + $"backupLocalDbInstance?login={HostFixture.Login}&password={HostFixture.Password}");
+            Assert.Equal(HttpStatusCode.MethodNotAllowed, host.Send(HttpMethod.Get, Config + $"backupLocalDbInstance?login={HostFixture.Login}&password={HostFixture.Password}").Status);
+            host.Post(Config + "backupLocalDbInstance", Credentials());
             var backup = Directory.GetFiles(folder, "test_*.sqlite").Except(existing).Single();
             Assert.True(new FileInfo(backup).Length > 0);
             File.Delete(backup);
@@ -159,7 +165,7 @@ namespace Program.Tests.Host
         public void GrantAccessReportsStatementsRefusedBySqlite()
         {
             host.UpdateSettings();
-            var result = host.Get(Config + $"grantAccess?login={HostFixture.Login}&password={HostFixture.Password}&userName=cashier");
+            var result = host.Post(Config + "grantAccess?userName=cashier", Credentials());
             Assert.False((bool)result["success"]);
             var message = (string)result["message"];
             Assert.Contains("CREATE LOGIN [cashier] FROM WINDOWS", message);
@@ -171,7 +177,7 @@ namespace Program.Tests.Host
         public void RestartLocalDbInstanceOnSqliteAnswersAnError()
         {
             host.UpdateSettings();
-            var (status, body) = host.Send(HttpMethod.Get, Config + $"restartLocalDbInstance?login={HostFixture.Login}&password={HostFixture.Password}");
+            var (status, body) = host.Send(HttpMethod.Post, Config + "restartLocalDbInstance", Credentials());
             Assert.Equal(HttpStatusCode.InternalServerError, status);
             Assert.Equal("Specified cast is not valid.", (string)body["Message"]);
             Assert.Equal("1.0.0.0", (string)host.Get(Config + "ping")["version"]);

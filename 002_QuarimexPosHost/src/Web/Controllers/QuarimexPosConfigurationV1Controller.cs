@@ -38,16 +38,16 @@ namespace Quarimex.Pos.Host.Web.Controllers
         [ActionName("forceGetCommands")]
         public void ForceGetCommands() => Service.ForceGetCommands();
 
-        [HttpGet]
+        [HttpPost]
         [ActionName("restartLocalDbInstance")]
-        public void RestartLocalDbInstance(string login, string password) => QuarimexPosConfigurationController.RestartLocalDbInstance(sessionManager, Service, vendorSpecificFactory, login, password);
+        public void RestartLocalDbInstance([FromForm] string login, [FromForm] string password) => QuarimexPosConfigurationController.RestartLocalDbInstance(sessionManager, Service, vendorSpecificFactory, login, password);
 
-        [HttpGet]
+        [HttpPost]
         [ActionName("backupLocalDbInstance")]
-        public void BackupLocalDbInstance(string login, string password) => QuarimexPosConfigurationController.BackupLocalDbInstance(sessionManager, Service, vendorSpecificFactory, login, password);
+        public void BackupLocalDbInstance([FromForm] string login, [FromForm] string password) => QuarimexPosConfigurationController.BackupLocalDbInstance(sessionManager, Service, vendorSpecificFactory, login, password);
 
-        [HttpGet]
+        [HttpPost]
         [ActionName("grantAccess")]
-        public GrantAccessResult GrantAccess(string login, string password, string userName) => QuarimexPosConfigurationController.GrantAccess(sessionManager, Service, login, password, userName);
+        public GrantAccessResult GrantAccess([FromForm] string login, [FromForm] string password, string userName) => QuarimexPosConfigurationController.GrantAccess(sessionManager, Service, login, password, userName);
     }
 }

@@ -43,7 +43,7 @@ namespace Quarimex.Pos.Host
 {
     public class Program
     {
-        private static ILog log;
+        private static ILog log = BraratroBizLogManager.GetLogger(typeof(WcfQuarimexService));
         private const string ProductName = "midaRex";
 
         public static void Main(string[] args)

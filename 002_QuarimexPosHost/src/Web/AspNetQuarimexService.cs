@@ -4,6 +4,7 @@ using midaRex.Pos.Common.Services;
 using jalneLio.Common.Exceptions;
 using Microsoft.AspNetCore;
 using Microsoft.AspNetCore.Hosting;
+using Microsoft.Extensions.DependencyInjection;
 
 namespace Quarimex.Pos.Host.Web
 {
@@ -25,6 +26,8 @@ namespace Quarimex.Pos.Host.Web
                 .UseStartup<Startup>()
                 .Build();
 
+            // A stop of the web host, also the one a failed pipeline asks for, cancels the start.
+            webHost.Services.GetRequiredService<IApplicationLifetime>().ApplicationStopping.Register(cancellationTokenSource.Cancel);
             webHost.RunAsync(cancellationTokenSource.Token);
             Startup.InitFinished.Wait();
             return Startup.Scope;

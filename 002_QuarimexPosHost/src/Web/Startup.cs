@@ -133,6 +133,7 @@ namespace Quarimex.Pos.Host.Web
                 LogExceptionHelper.LogException(Log, "Fatal error. Exception while starting midaRexPOS service" +
                                                      " with asp.net core.", ex);
                 Log.Debug("Trying to stop services...");
+                applicationLifetime.StopApplication();
                 InitFinished.Release();
             }
         }

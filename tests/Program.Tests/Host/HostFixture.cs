@@ -54,7 +54,7 @@ namespace Program.Tests.Host
         {
             StopHost();
             var dir = Path.Combine(WorkDir, useWcf ? "wcf" : "host");
-            CopyDirectory(Path.Combine(Root, "002_QuarimexPosHost", "bin", "Debug", "net48"), dir);
+            CopyDirectory(Path.Combine(Root, "QuarimexPosHost", "bin", "Debug", "net48"), dir);
             var configPath = Path.Combine(dir, "QuarimexPosHost.exe.config");
             var config = XDocument.Load(configPath);
             foreach (var add in config.Descendants("add").Where(a => a.Parent?.Name.LocalName.EndsWith("AppSettings") == true))

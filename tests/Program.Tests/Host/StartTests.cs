@@ -60,7 +60,7 @@ namespace Program.Tests.Host
             File.WriteAllText(old, "old lines");
             File.SetLastWriteTime(old, DateTime.Today.AddDays(-1));
             File.WriteAllText(today, "today");
-            BraratroBizLogManager.SetLogsPath(Path.Combine(HostFixture.Root, "002_QuarimexPosHost", "Config", "log4net", "log4net.config"), folder);
+            BraratroBizLogManager.SetLogsPath(Path.Combine(HostFixture.Root, "QuarimexPosHost", "Config", "log4net", "log4net.config"), folder);
 
             LogsCompressor.CompressLogs();
 

@@ -32,12 +32,12 @@ namespace Quarimex.Pos.Host
         public ExceptionWrapperHandler(
             IPosApiHandler<TRequest, TResponse> innerHandler, 
             ISessionManager sessionManager,
-            ILog Log,
+            ILog log,
             string frontErrorMessage)
         {
 	        this.innerHandler = innerHandler;
             this.sessionManager = sessionManager;
-            this.log = Log;
+            this.log = log;
             this.frontErrorMessage = frontErrorMessage;
         }
 
@@ -109,8 +109,8 @@ namespace Quarimex.Pos.Host
                 errorMessage,
                 mainFrontMessage + unionFrontMessage);
 
-            if (exception is JalneLioException credoX5Exception)
-                fault.FaultReason = (QuarimexFaultReason)(credoX5Exception.FaultReason?.ToDto() ?? 0);
+            if (exception is JalneLioException jalneLioException)
+                fault.FaultReason = jalneLioException.FaultReason?.ToDto() ?? 0;
 
             // An HttpException keeps its own status code; everything else is sent as 400.
             var httpCode = exception is HttpException httpException

@@ -30,7 +30,7 @@ namespace Quarimex.Pos.Host
 
         private ISchedulerHost schedulerHost;
 
-        protected abstract ILifetimeScope CallBeforeInit(CancellationTokenSource cancellationToken);
+        protected abstract ILifetimeScope CallBeforeInit(CancellationTokenSource cancellationTokenSource);
         protected abstract void CallAfterInit(CancellationTokenSource cancellationTokenSource);
         
         protected BaseQuarimexService()
@@ -50,16 +50,16 @@ namespace Quarimex.Pos.Host
 
                 // Cancellation is checked after each stage, so a stop requested during startup
                 // leaves the later stages unstarted.
-                var lifetimeScope = CallBeforeInit(CancellationToken);
-                if (CancellationToken.IsCancellationRequested)
+                var lifetimeScope = CallBeforeInit(CancellationTokenSource);
+                if (CancellationTokenSource.IsCancellationRequested)
                     return;
 
-                Init(CancellationToken.Token);
-                if (CancellationToken.IsCancellationRequested)
+                Init(CancellationTokenSource.Token);
+                if (CancellationTokenSource.IsCancellationRequested)
                     return;
 
-                CallAfterInit(CancellationToken);
-                if (CancellationToken.IsCancellationRequested)
+                CallAfterInit(CancellationTokenSource);
+                if (CancellationTokenSource.IsCancellationRequested)
                     return;
 
                 // The field is assigned only after AfterWebInit returns. A failure anywhere before
@@ -99,12 +99,12 @@ namespace Quarimex.Pos.Host
             return quartz;
         }
 
-        private void Init(CancellationToken cancellationTokenToken)
+        private void Init(CancellationToken cancellationToken)
         {
             ConfigurationHelper.SubstituteLogManager();
             // Wait with the token throws OperationCanceledException on cancellation, which lands
             // in the catch in StartServices.
-            ConfigurationHelper.Configure(cancellationTokenToken).Wait(cancellationTokenToken);
+            ConfigurationHelper.Configure(cancellationToken).Wait(cancellationToken);
         }
 
         /// <summary>
@@ -162,7 +162,7 @@ namespace Quarimex.Pos.Host
             rmqHost.StartAll();
         }
         
-        private static void PosSettings_EntityChanged(object sender, global::jalneLio.Common.Domain.DAL.ChangeEntityEventArgs<PosSettings> e)
+        private static void PosSettings_EntityChanged(object sender, ChangeEntityEventArgs<PosSettings> e)
         {
             SyncUriHolder.Instance.UpdateBaseUri(e.ChangedEntity.MainServerHost, e.ChangedEntity.BizPortToSync);
         }

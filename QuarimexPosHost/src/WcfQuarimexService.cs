@@ -17,7 +17,7 @@ namespace Quarimex.Pos.Host
         /// <summary>
         /// The scope is injected ready-made, so there is nothing to build before configuration.
         /// </summary>
-        protected override ILifetimeScope CallBeforeInit(CancellationTokenSource cancellationToken)
+        protected override ILifetimeScope CallBeforeInit(CancellationTokenSource cancellationTokenSource)
         {
             return scope;
         }

@@ -12,7 +12,7 @@ namespace jalneLio.Common.WcfCommon
     {
         private Task startTask = Task.CompletedTask;
 
-        protected CancellationTokenSource CancellationToken { get; private set; } = new CancellationTokenSource();
+        protected CancellationTokenSource CancellationTokenSource { get; private set; } = new CancellationTokenSource();
 
         protected abstract void StartServices();
 
@@ -20,13 +20,13 @@ namespace jalneLio.Common.WcfCommon
 
         protected override void OnStart(string[] args)
         {
-            CancellationToken = new CancellationTokenSource();
+            CancellationTokenSource = new CancellationTokenSource();
             startTask = Task.Run(() => StartServices());
         }
 
         protected override void OnStop()
         {
-            CancellationToken.Cancel();
+            CancellationTokenSource.Cancel();
             startTask.Wait();
             StopServices();
         }

@@ -22,13 +22,13 @@ namespace Quarimex.Pos.Host
     [CallbackBehavior(UseSynchronizationContext = false)]
     public sealed class QuarimexPosController : BaseQuarimexController<IQuarimexPosService> , IQuarimexService
     {
-        protected readonly UniformSynchronizeService SyncService;
+        private readonly UniformSynchronizeService syncService;
        
         internal const string DefaultTerminalId = "unknown";
 
 		public QuarimexPosController(UniformSynchronizeService syncService, IQuarimexPosService service) : base(service)
 		{
-            SyncService = syncService;
+            this.syncService = syncService;
 		}
 
 		#region Implementation of IQuarimexService
@@ -156,7 +156,7 @@ namespace Quarimex.Pos.Host
         public void Synchronize()
         {
             // Sync runs with false on the calling thread, so the caller waits until it ends.
-            SyncService.Synchronize(false);
+            syncService.Synchronize(false);
         }
 
         public void SynchronizeOperational()

@@ -10,7 +10,6 @@ namespace Quarimex.Pos.Host.Web.Controllers
     [Route("api/v1/[action]")]
     public class QuarimexPosV1Controller : BaseQuarimexPosController
     {
-        protected readonly UniformSynchronizeService syncService;
         public QuarimexPosV1Controller(UniformSynchronizeService syncService, IQuarimexPosService service) : base(syncService, service)
         {
         }

@@ -173,7 +173,7 @@ EXEC sp_addrolemember N'db_owner', N'{userName}'";
 
     public abstract class BaseQuarimexController<T>
     {
-        protected static readonly jalneLio.Common.Logging.ILog Log = jalneLio.Common.Logging.BraratroBizLogManager.GetLogger(typeof(BaseQuarimexController<T>));
+        protected static readonly ILog Log = BraratroBizLogManager.GetLogger(typeof(BaseQuarimexController<T>));
 
         public T Service { get; protected set; }
 
@@ -182,20 +182,18 @@ EXEC sp_addrolemember N'db_owner', N'{userName}'";
             this.Service = service;
         }
 
-        protected void ValidateSettings(NHibernate.ISession session)
+        protected void ValidateSettings(ISession session)
         {
             var settings = session.TryGetSingleton<PosSettings>();
             if (settings == null)
             {
-                var settingsDoesNotExistMsg = Resources.PosSettingsDoesNotExist;
-                throw new BusinessProcessException("PosSettings does not exist. Check your connection settings with POS.", settingsDoesNotExistMsg);
+                throw new BusinessProcessException("PosSettings does not exist. Check your connection settings with POS.", Resources.PosSettingsDoesNotExist);
             }
         
             var organizationSetting = OrganizationSettingsManager.TryGetSettings(session);
             if (organizationSetting == null)
             {
-                var syncInProcessMessage = Resources.SynchronizationIsRequired;
-                throw new BusinessProcessException("OrganizationSettings does not exist. You need to run POS synchronization at first.", syncInProcessMessage);
+                throw new BusinessProcessException("OrganizationSettings does not exist. You need to run POS synchronization at first.", Resources.SynchronizationIsRequired);
             }
         }
     }

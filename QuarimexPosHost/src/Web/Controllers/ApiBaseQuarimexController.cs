@@ -6,7 +6,6 @@ namespace Quarimex.Pos.Host.Web.Controllers
     public abstract class ApiBaseQuarimexController<T> : ControllerBase
     {
         protected readonly ILog Log;
-        // ReSharper disable once InconsistentNaming
 
         public T Service { get; protected set; }
 

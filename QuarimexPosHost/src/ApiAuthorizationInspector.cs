@@ -27,7 +27,7 @@ namespace Quarimex.Pos.Host
             this.apiAccessTokenService = apiAccessTokenService;
         }
 
-        public object AfterReceiveRequest(ref Message request, IClientChannel channel, System.ServiceModel.InstanceContext instanceContext)
+        public object AfterReceiveRequest(ref Message request, IClientChannel channel, InstanceContext instanceContext)
         {
             //(Std:2018.01.20 Bug #206771530) ERP requests authorization only by header
             var prop = (HttpRequestMessageProperty)request.Properties[HttpRequestMessageProperty.Name];

@@ -97,9 +97,9 @@ namespace Quarimex.Pos.Host.Web
 
             services.AddAuthentication(options =>
                 {
-                    options.DefaultScheme = "Stub";
+                    options.DefaultScheme = StubAuthHandler.StubAuthScheme;
                 })
-                .AddScheme<StubAuthSchemeOptions, StubAuthHandler>("Stub", options =>
+                .AddScheme<StubAuthSchemeOptions, StubAuthHandler>(StubAuthHandler.StubAuthScheme, options =>
                 {
                 });
 

@@ -85,10 +85,8 @@ namespace Quarimex.Pos.Host.DI.Modules
 
 		private static IVendorSpecificFactory GetFactory()
 		{
-			string rawDbType = AbstractModule.SettingsProvider.GetStringValue("db.type");
-
 			// db.type must name one of LocalDb, MsSql or Sqlite.
-			var dbType = rawDbType.ToEnum<AllowedDbTypes>();
+			var dbType = AbstractModule.SettingsProvider.GetStringValue("db.type").ToEnum<AllowedDbTypes>();
 
       var isTestEnvironment = AbstractModule.SettingsProvider.GetBoolValue("IsTestEnvironment");
 

@@ -41,8 +41,7 @@ namespace Quarimex.Pos.Host.Web.Auth
                 throw new ApiException("Wrong access token", HttpStatusCode.Unauthorized);
             ThreadLocalCollection.SetValue("terminalId", token.TerminalId);
 
-            var terminalGroupIdHeader = request.Headers["terminalGroupId"];
-            ThreadLocalCollection.SetValue("terminalGroupId", terminalGroupIdHeader);
+            ThreadLocalCollection.SetValue("terminalGroupId", request.Headers["terminalGroupId"]);
             return Task.CompletedTask;
         }
     }
